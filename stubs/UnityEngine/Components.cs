@@ -21,15 +21,9 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
-        public void SetBool(string name, bool value)
-        {
-            bools[name] = value;
-        }
+        public void SetBool(string name, bool value) => bools[name] = value;
 
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
-        }
+        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
     }
 
     public class SpriteRenderer : Component
@@ -66,10 +60,7 @@ namespace UnityEngine
 
         public bool isPlaying => Time.time < endsAt;
 
-        public void Play()
-        {
-            endsAt = Time.time + (current ? current.length : 0f);
-        }
+        public void Play() => endsAt = Time.time + (current ? current.length : 0f);
     }
 }
 
@@ -120,13 +111,13 @@ namespace UnityEngine.Playables
             }
         }
 
-        internal override void Activated()
+        internal override void Changed(bool active)
         {
-            if (playOnAwake && !awake)
+            if (active && playOnAwake && !awake)
             {
                 Play();
             }
-            awake = true;
+            awake |= active;
         }
     }
 }

@@ -12,10 +12,7 @@ namespace UnityEngine
     {
         public string name;
 
-        public static implicit operator bool(Object o)
-        {
-            return o is not null;
-        }
+        public static implicit operator bool(Object o) => o is not null;
     }
 
     public class GameObject : Object
@@ -52,25 +49,13 @@ namespace UnityEngine
             return component;
         }
 
-        public T GetComponent<T>()
-        {
-            return components.OfType<T>().FirstOrDefault();
-        }
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public static GameObject Find(string name)
-        {
-            return Host.objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
-        }
+        public static GameObject Find(string name) => Host.objects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
 
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
+        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Host.objects.Where(o => o.activeInHierarchy && o.tag == tag).ToArray();
-        }
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(o => o.activeInHierarchy && o.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -78,15 +63,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        public T GetComponent<T>()
-        {
-            return gameObject.GetComponent<T>();
-        }
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            return Host.objects.Where(o => o.activeInHierarchy && o.transform.Under(transform)).SelectMany(o => o.components.OfType<T>()).ToArray();
-        }
+        public T[] GetComponentsInChildren<T>() => Host.objects.Where(o => o.activeInHierarchy && o.transform.Under(transform)).SelectMany(o => o.components.OfType<T>()).ToArray();
     }
 
     public class Transform : Component
@@ -95,10 +74,7 @@ namespace UnityEngine
         public Vector3 localScale = new Vector3(1f, 1f, 1f);
         public Transform parent;
 
-        internal bool Under(Transform ancestor)
-        {
-            return this == ancestor || (parent != null && parent.Under(ancestor));
-        }
+        internal bool Under(Transform ancestor) => this == ancestor || (parent != null && parent.Under(ancestor));
     }
 
     public class RectTransform : Transform
@@ -112,11 +88,7 @@ namespace UnityEngine
 
         internal bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
 
-        internal virtual void Activated()
-        {
-        }
-
-        internal virtual void Deactivated()
+        internal virtual void Changed(bool active)
         {
         }
     }
@@ -187,14 +159,16 @@ namespace UnityEngine
             }
         }
 
-        internal override void Activated()
+        internal override void Changed(bool active)
         {
-            Send("OnEnable");
-        }
-
-        internal override void Deactivated()
-        {
-            coroutines.Clear();
+            if (active)
+            {
+                Send("OnEnable");
+            }
+            else
+            {
+                coroutines.Clear();
+            }
         }
     }
 
@@ -208,10 +182,7 @@ namespace UnityEngine
     {
         internal readonly float seconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
+        public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
     public static class Time
@@ -229,46 +200,28 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static float GetAxisRaw(string axisName)
-        {
-            return Host.axes.TryGetValue(axisName, out float value) ? value : 0f;
-        }
+        public static float GetAxisRaw(string axisName) => Host.axes.TryGetValue(axisName, out float value) ? value : 0f;
 
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return Host.keysDown.Contains(key);
-        }
+        public static bool GetKeyDown(KeyCode key) => Host.keysDown.Contains(key);
     }
 
     public static class Random
     {
         private static readonly System.Random random = new System.Random();
 
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
-        }
+        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
     }
 
     public static class Debug
     {
-        public static void Log(object message)
-        {
-            Console.WriteLine(message);
-        }
+        public static void Log(object message) => Console.WriteLine(message);
     }
 
     public static class Application
     {
-        public static void Quit()
-        {
-            Host.quit = true;
-        }
+        public static void Quit() => Host.quit = true;
 
-        public static void OpenURL(string url)
-        {
-            Console.WriteLine("open " + url);
-        }
+        public static void OpenURL(string url) => Console.WriteLine("open " + url);
     }
 
     // The host's side: what Unity's player does around the scripts. A frame is one fixed step:
@@ -283,10 +236,7 @@ namespace UnityEngine
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         private static HashSet<KeyCode> keysPressed = new HashSet<KeyCode>();
 
-        public static void Press(KeyCode key)
-        {
-            keysPressed.Add(key);
-        }
+        public static void Press(KeyCode key) => keysPressed.Add(key);
 
         public static void Run(float seconds)
         {
@@ -310,18 +260,9 @@ namespace UnityEngine
             }
         }
 
-        private static void Send(string message)
-        {
-            foreach (MonoBehaviour behaviour in All<MonoBehaviour>())
-            {
-                behaviour.Send(message);
-            }
-        }
+        private static void Send(string message) => Array.ForEach(All<MonoBehaviour>(), behaviour => behaviour.Send(message));
 
-        internal static T[] All<T>()
-        {
-            return objects.SelectMany(o => o.components).OfType<T>().ToArray();
-        }
+        internal static T[] All<T>() => objects.SelectMany(o => o.components).OfType<T>().ToArray();
 
         // A behaviour that has become active gets OnEnable; one that has gone inactive loses its coroutines.
         internal static void Sync()
@@ -332,14 +273,7 @@ namespace UnityEngine
                 if (now != behaviour.wasActive)
                 {
                     behaviour.wasActive = now;
-                    if (now)
-                    {
-                        behaviour.Activated();
-                    }
-                    else
-                    {
-                        behaviour.Deactivated();
-                    }
+                    behaviour.Changed(now);
                 }
             }
         }

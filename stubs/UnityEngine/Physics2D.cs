@@ -26,20 +26,11 @@ namespace UnityEngine
             return new Vector2(inDirection.x - twiceDot * inNormal.x, inDirection.y - twiceDot * inNormal.y);
         }
 
-        public static Vector2 operator *(Vector2 v, float d)
-        {
-            return new Vector2(v.x * d, v.y * d);
-        }
+        public static Vector2 operator *(Vector2 v, float d) => new Vector2(v.x * d, v.y * d);
 
-        public static implicit operator Vector3(Vector2 v)
-        {
-            return new Vector3(v.x, v.y, 0f);
-        }
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
 
-        public static implicit operator Vector2(Vector3 v)
-        {
-            return new Vector2(v.x, v.y);
-        }
+        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     }
 
     public struct Vector3
@@ -122,13 +113,14 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach ((BoxCollider2D a, BoxCollider2D b) in now)
+            foreach ((BoxCollider2D a, BoxCollider2D b) in now.Union(touching))
             {
-                Contact(a, b, touching.Contains((a, b)) ? "Stay" : "Enter");
-            }
-            foreach ((BoxCollider2D a, BoxCollider2D b) in touching.Where(pair => !now.Contains(pair)))
-            {
-                Contact(a, b, "Exit");
+                string phase = !now.Contains((a, b)) ? "Exit" : touching.Contains((a, b)) ? "Stay" : "Enter";
+                if (a.isTrigger || b.isTrigger || phase != "Stay")
+                {
+                    Send(a, b, phase);
+                    Send(b, a, phase);
+                }
             }
             touching = now;
         }
@@ -141,18 +133,9 @@ namespace UnityEngine
             return reach - Math.Abs(distance);
         }
 
-        private static void Contact(BoxCollider2D a, BoxCollider2D b, string phase)
+        private static void Send(BoxCollider2D self, BoxCollider2D other, string phase)
         {
-            bool trigger = a.isTrigger || b.isTrigger;
-            if (trigger || phase != "Stay")
-            {
-                Send(a, b, trigger, phase);
-                Send(b, a, trigger, phase);
-            }
-        }
-
-        private static void Send(BoxCollider2D self, BoxCollider2D other, bool trigger, string phase)
-        {
+            bool trigger = self.isTrigger || other.isTrigger;
             object argument = other;
             if (!trigger)
             {

@@ -42,6 +42,7 @@ public class scr_gameManager : MonoBehaviour
         gameManager = GameObject.Find("gameManager").GetComponent<scr_gameManager>();
         combs = ccc;
         honey = hhh;
+        combCollected = honeyCollected = hivesCleared = 0;
     }
     void Update()
     {
