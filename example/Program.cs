@@ -39,7 +39,8 @@ while (!Host.quit && (line = Console.ReadLine()) != null)
     Print("shown", changed[true]);
     Print("hidden", changed[false]);
     before = now;
-    Print("playing", Host.objects.Where(o => o.GetComponent<PlayableDirector>()?.state == PlayState.Playing).Select(o => o.name));
+    Print("playing", Host.objects.Where(o => o.GetComponent<PlayableDirector>()?.state == PlayState.Playing).Select(o => o.name)
+        .Concat(Host.objects.Select(o => o.GetComponent<AudioSource>()).Where(a => a && a.isPlaying).Select(a => "clip " + a.clip.name)));
     Print("bees", GameObject.FindGameObjectsWithTag("bee").Select(b => $"{b.name} ({b.transform.position.x:0}, {b.transform.position.y:0}) facing {(b.transform.localScale.x < 0f ? "left" : "right")}"));
 }
 Console.WriteLine(Host.quit ? "The game has quit." : "End of input.");

@@ -127,6 +127,9 @@ public class JobTests
         arrow.SetActive(false);
         Host.Run(1.5f);
         Assert.True(image.enabled);
+        arrow.SetActive(true);
+        Host.Run(0.5f);
+        Assert.False(image.enabled);
     }
 
     [Fact]
