@@ -183,8 +183,7 @@ public static class HornetLevel
         return o;
     }
 
-    // A character that talks: its lines, and a one-second clip for each and one more, as the script reads
-    // the clip one past the last line as it closes.
+    // A character that talks: its lines, and a one-second clip for each.
     private static scr_interact Talk(string name, float x, float y, bool active, params string[] lines)
     {
         GameObject o = Box(name, x, y, active, 2f);
@@ -195,7 +194,7 @@ public static class HornetLevel
         talk.walkToggleObject = canWalk;
         talk.dialogue.AddRange(lines);
         o.AddComponent<AudioSource>();
-        for (int i = 0; i <= lines.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
             talk.audioClips.Add(new AudioClip { name = name + i, length = 1f });
         }

@@ -185,7 +185,7 @@ public class JobTests
         Play("space");
         Assert.Null(Text);
         Assert.False(Shown("arrow"));
-        Play("right 1", "left 1");
+        Play("right 1", "space", "left 1");
         Assert.Equal("Hello, little one.", Text);
     }
 

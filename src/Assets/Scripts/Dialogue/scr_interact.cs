@@ -64,7 +64,7 @@ public class scr_interact : MonoBehaviour
     }
     private void playDialogue()
     {
-        if (audioClips.Count > 0)
+        if (audioClips.Count > i)
         {
             audioSource.clip = audioClips[i];
         }
@@ -131,7 +131,7 @@ public class scr_interact : MonoBehaviour
 
             if (infoText != null)
             {
-                if (!activated)
+                if (!activated && i < dialogue.Count)
                 {
                     infoText.text = dialogue[i];
                 }
@@ -158,6 +158,7 @@ public class scr_interact : MonoBehaviour
 
         i = 0;
         canPlayAudio = true;
+        inTrigger = false;
     }
 
     void Reset()
