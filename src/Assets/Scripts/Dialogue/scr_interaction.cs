@@ -35,7 +35,7 @@ public class scr_interaction : MonoBehaviour
         
     }
 
-    private string text2 = "I don't have any honeycomb.";
+    private string noCombText = "I don't have any honeycomb.";
 
 
 
@@ -96,7 +96,7 @@ public class scr_interaction : MonoBehaviour
             }
             else
             {
-                infoText.text = text2;
+                infoText.text = noCombText;
             }
             
         }
