@@ -10,11 +10,11 @@ using Xunit;
 // The scripts keep static state, so the tests run one at a time, each on hornetLevel as the example builds it.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class HornetLevelTests
 {
     private readonly GameObject player;
 
-    public JobTests()
+    public HornetLevelTests()
     {
         HornetLevel.Load();
         Host.Frame();
